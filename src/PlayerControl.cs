@@ -44,13 +44,13 @@ public class PlayerControl : MScene {
 
 		}else if(horizo_axis_speed==0){
 			transform.GetComponent<MoveCar>().horizontal_axis=0;
-		}else if(is_btn_right_pressed && transform.GetComponent<MoveCar>().horizontal_axis<1){
+		}else if(is_btn_right_pressed){
 			transform.GetComponent<MoveCar>().horizontal_axis+=Time.deltaTime*horizo_axis_speed;
 			
 			if(transform.GetComponent<MoveCar>().horizontal_axis>1){
 				transform.GetComponent<MoveCar>().horizontal_axis=1;
 			}
-		}else if(is_btn_left_pressed && transform.GetComponent<MoveCar>().horizontal_axis>-1){
+		}else if(is_btn_left_pressed){
 			transform.GetComponent<MoveCar>().horizontal_axis-=Time.deltaTime*horizo_axis_speed;
 			
 			if(transform.GetComponent<MoveCar>().horizontal_axis<-1){
