@@ -119,7 +119,7 @@ public class JobTests {
 	[Fact]
 	public void Driving_torque_under_the_cap_reverse_brake_steering_and_sound () {
 		MoveCar car=Car("Player");
-		Play();
+		Reach("Bot","Start");
 		Assert.Equal(0,car.wheelBL.motorTorque);
 		Play(3.1f);
 		Assert.Equal(50,car.wheelFR.motorTorque);
