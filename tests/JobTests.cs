@@ -112,6 +112,7 @@ public class JobTests {
 		Input.SetAxis("Horizontal",0.5f);
 		Input.SetKey(KeyCode.Space,true);
 		Play();
+		Input.SetKey(KeyCode.Space,false);
 		MoveCar car=Car("Player");
 		Assert.Equal(new[]{-1,0.5f,1},new[]{car.vertical_axis,car.horizontal_axis,car.breake_volume});
 	}
@@ -119,6 +120,7 @@ public class JobTests {
 	[Fact]
 	public void Driving_torque_under_the_cap_reverse_brake_steering_and_sound () {
 		MoveCar car=Car("Player");
+		// The bot leads, so the player's rpm cap stays 800.
 		Reach("Bot","Start");
 		Assert.Equal(0,car.wheelBL.motorTorque);
 		Play(3.1f);
