@@ -34,7 +34,7 @@ public class MoveCar : MonoBehaviour {
 
 	private Vector3 prev_pos;
 	private float bonus_speed;
-	private float bit1;
+	private float t_bonus;
 
 	private bool first_collision;
 
@@ -42,7 +42,7 @@ public class MoveCar : MonoBehaviour {
 	void Start () {
 		// A random start in [0, bonus_interval) spreads the cars' place checks over different
 		// physics steps.
-		bit1=Random.value*bonus_interval;
+		t_bonus=Random.value*bonus_interval;
 
 		audio.Stop();
 		// A random delay of up to one second keeps the engine sounds out of step.
@@ -221,16 +221,16 @@ public class MoveCar : MonoBehaviour {
 		wheelBR.brakeTorque=breake_volume*200;
 		wheelFR.brakeTorque=breake_volume*200;
 
-		bit1+=Time.fixedDeltaTime;
+		t_bonus+=Time.fixedDeltaTime;
 
 		// Every bonus_interval seconds the leader's rpm cap drops from 800 to 600.
-		if(bit1>bonus_interval){
+		if(t_bonus>bonus_interval){
 			if(GetPlace()==1){
 				bonus_speed=-200;
 			}else{
 				bonus_speed=0;
 			}
-			bit1=0;
+			t_bonus=0;
 		}
 
 		float torque=50;
