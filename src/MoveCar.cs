@@ -267,7 +267,7 @@ public class MoveCar : MonoBehaviour {
 		// point.
 		if(first_collision){
 			foreach(ContactPoint contact in c.contacts){
-				GameObject spark=Instantiate(Resources.Load("Sparks"),contact.point,new Quaternion()) as GameObject;
+				Instantiate(Resources.Load("Sparks"),contact.point,new Quaternion());
 			}
 		}
 
