@@ -111,10 +111,10 @@ public class MoveCar : MonoBehaviour {
 
 			if(GetComponent<PlayerControl>() && GetComponent<PlayerControl>().enabled){
 				if(loop_num<=Track.loop_count){
-					(GameObject.Find("CurrentLap").GetComponent<tk2dTextMesh>().text)=""+(loop_num)+"/"+(Track.loop_count);
+					GameObject.Find("CurrentLap").GetComponent<tk2dTextMesh>().text=""+loop_num+"/"+Track.loop_count;
 				}
 
-				(GameObject.Find("CurrentPlace").GetComponent<tk2dTextMesh>().text)=""+(GetPlayerPlace())+" th";
+				GameObject.Find("CurrentPlace").GetComponent<tk2dTextMesh>().text=""+GetPlayerPlace()+" th";
 			}
 		}
 
