@@ -126,18 +126,18 @@ public class MoveCar : MonoBehaviour {
 	/// </summary>
 	int GetPlayerPlace(){
 		int res=1;
-		int pl_mar=0;
+		int player_marks=0;
 
 		MoveCar[] mcs=FindObjectsOfType<MoveCar>();
 		foreach(MoveCar mc in mcs){
 			if(mc.GetComponent<PlayerControl>().enabled){
-				pl_mar=mc.marks_summary;
+				player_marks=mc.marks_summary;
 			}
 		}
 		
 		CarBotAI[] bots=FindObjectsOfType<CarBotAI>();
 		foreach(CarBotAI bot in bots){
-			if(bot.enabled && bot.transform.GetComponent<MoveCar>().marks_summary>=pl_mar){
+			if(bot.enabled && bot.transform.GetComponent<MoveCar>().marks_summary>=player_marks){
 				res++;
 			}
 		}
