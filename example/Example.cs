@@ -10,7 +10,7 @@ public static class Example {
 
 		Track track=new GameObject("Track").AddComponent<Track>();
 		track.marks=new Transform[4];
-		for(int i=0;i<4;i++){
+		for(int i=0;i<track.marks.Length;i++){
 			track.marks[i]=new GameObject(i==0 ? "Start" : "Mark"+i).transform;
 			track.marks[i].position=new Vector3(i/2*100,0,(i+1)/2%2*100);
 		}
